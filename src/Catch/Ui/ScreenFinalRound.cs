@@ -28,6 +28,8 @@ namespace Catch.Ui
 		private GameObject goConfirm;
 		[SerializeField]
 		private Text textConfirm;
+		[SerializeField]
+		private MediaPlayerCtrl mediaPlayerCtrl;
 
 		private int selectedTick;
 		private List<User> users;
@@ -109,6 +111,9 @@ namespace Catch.Ui
 			{
 				return;
 			}
+
+			mediaPlayerCtrl.Load(users[index].linkVideo);
+			mediaPlayerCtrl.Play();
 		}
 
 		public void OnClickAnswerSelect(int index)

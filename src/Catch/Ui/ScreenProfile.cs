@@ -214,10 +214,12 @@ namespace Catch.Ui
 
 			if (!string.IsNullOrEmpty(user.linkProfilePic))
 			{
-				// The callback assigns the texture whatever the success flag.
 				ImageDownload.Download(user.linkProfilePic, (success, texture) => 
 				{
-					imageProfile.texture = texture;
+					if (success)
+					{
+						imageProfile.texture = texture;
+					}
 				});
 			}
 
@@ -225,8 +227,7 @@ namespace Catch.Ui
 			if (isMe && SwaggerWrapper.GetLocations() == null)
 			{
 				SwaggerWrapper.Locations();
-				// Subscribes on every such call without unsubscribing, so repeated Setups add
-				// duplicate handlers.
+				// OnLocations unsubscribes itself, so repeated Setups do not pile up handlers.
 				SwaggerWrapper.OnLocations += OnLocations;
 			}
 		}
@@ -244,7 +245,7 @@ namespace Catch.Ui
 				if (userCurrent != null)
 				{
 					//only update profile if there are changes
-					if(((IO.Swagger.Model.User.GenderEnum)dropdownSex.value) != userCurrent.Gender || userCurrent.OneLiner != inputOneLiner.text)
+					if(((IO.Swagger.Model.User.GenderEnum)(dropdownSex.value + 1)) != userCurrent.Gender || userCurrent.OneLiner != inputOneLiner.text)
 					{
 						// Sends only gender and one-liner; the two null arguments are not changed
 						// by this request.

@@ -1,4 +1,3 @@
-using Catch.View;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Catch.View;
 using UnityEngine;
 using UnityEngine.UI;
 
