@@ -23,16 +23,24 @@ namespace Catch.Tests
         public void SettingsKeepThePushNotificationSwitchShownByTheKnob()
         {
             SignUp();
-            var prefab = Engine.Roots.First(root => root.gameObject.name == "Prefabs").GetChild(6).GetComponent<Catch.Ui.ScreenSettings>();
-            ((RectTransform)Catch.Example.Scene.Field(prefab.GetType(), "rectKnob").GetValue(prefab)).anchoredPosition = new Vector2(20f, 0f);
-            Run("ScreenNextShow OnClickSettings");
+            OpenSettingsWithTheKnobAt20();
+            Assert.True(Active("UiManager", "goBack"));
             Assert.Equal(-20f, Get<RectTransform>("ScreenSettings", "rectKnob").anchoredPosition.x);
             Run("ScreenSettings OnClickPushNotifications");
             Assert.Equal(20f, Get<RectTransform>("ScreenSettings", "rectKnob").anchoredPosition.x);
 
-            Run("UiManager OnClickBack", "ScreenNextShow OnClickSettings");
+            Restart();
+            OpenSettingsWithTheKnobAt20();
             Assert.Equal(20f, Get<RectTransform>("ScreenSettings", "rectKnob").anchoredPosition.x);
-            Assert.Equal(1, PlayerPrefs.GetInt("isPushNotificationsOn"));
+            Run("UiManager OnClickBack");
+            Assert.True(Shows("ScreenNextShow"));
+        }
+
+        static void OpenSettingsWithTheKnobAt20()
+        {
+            var prefab = Engine.Roots.First(root => root.gameObject.name == "Prefabs").GetChild(6).GetComponent<Catch.Ui.ScreenSettings>();
+            ((RectTransform)Catch.Example.Scene.Field(prefab.GetType(), "rectKnob").GetValue(prefab)).anchoredPosition = new Vector2(20f, 0f);
+            Run("ScreenNextShow OnClickSettings");
         }
 
         [Fact]
