@@ -55,7 +55,7 @@ namespace Catch.Example
                 }
                 else if (words[0] == "set")
                 {
-                    Type(Find(words[1]), words[2], string.Join(" ", words.Skip(3)));
+                    Enter(At(Find(words[1]), words[2]), string.Join(" ", words.Skip(3)));
                 }
                 else
                 {
@@ -119,15 +119,22 @@ namespace Catch.Example
         }
 
         /// <summary>
-        /// Typing into an InputField, or a Dropdown's value, or a Toggle, at that field path.
+        /// The value at a field path, public or private, such as "panelLogin.inputEmail".
         /// </summary>
-        static void Type(Component component, string path, string value)
+        public static object At(object target, string path)
         {
-            object target = component;
             foreach (string name in path.Split('.'))
             {
                 target = Scene.Field(target.GetType(), name).GetValue(target);
             }
+            return target;
+        }
+
+        /// <summary>
+        /// Typing into an InputField, or a Dropdown's value, or a Toggle.
+        /// </summary>
+        static void Enter(object target, string value)
+        {
             if (target is InputField input)
             {
                 input.text = value;

@@ -72,15 +72,7 @@ namespace Catch.Tests
         /// <summary>
         /// The value at a field path of the active component of that type.
         /// </summary>
-        protected static T Get<T>(string component, string path)
-        {
-            object target = Program.Find(component);
-            foreach (string name in path.Split('.'))
-            {
-                target = Scene.Field(target.GetType(), name).GetValue(target);
-            }
-            return (T)target;
-        }
+        protected static T Get<T>(string component, string path) => (T)Program.At(Program.Find(component), path);
 
         protected static string Text(string component, string path) => Get<UnityEngine.UI.Text>(component, path).text;
 

@@ -39,7 +39,7 @@ namespace Catch.Tests
         static void OpenSettingsWithTheKnobAt20()
         {
             var prefab = Engine.Roots.First(root => root.gameObject.name == "Prefabs").GetChild(6).GetComponent<Catch.Ui.ScreenSettings>();
-            ((RectTransform)Catch.Example.Scene.Field(prefab.GetType(), "rectKnob").GetValue(prefab)).anchoredPosition = new Vector2(20f, 0f);
+            ((RectTransform)Catch.Example.Program.At(prefab, "rectKnob")).anchoredPosition = new Vector2(20f, 0f);
             Run("ScreenNextShow OnClickSettings");
         }
 
