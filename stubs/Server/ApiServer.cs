@@ -60,7 +60,8 @@ namespace ShowServer
                 return account;
             }
 
-            app.MapGet("/picture.png", () => Results.File(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "picture.png")), "image/png"));
+            byte[] png = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "picture.png"));
+            app.MapGet("/picture.png", () => Results.File(png, "image/png"));
             app.MapGet("/init", (HttpRequest request) => Json(new Init() { User = Find(request)?.User, Quiz = quiz }));
             app.MapGet("/locations", () => Json(locations));
             app.MapGet("/user/{id}/quiz", (string id) => accounts.Any(a => a.User.Id == id) ? Json(quiz) : Error(404, "No such user"));

@@ -36,8 +36,7 @@ namespace Catch.Tests
             Configuration.BasePath = Url;
             PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "catch-tests-" + Environment.ProcessId + ".json");
             File.Delete(PlayerPrefs.path);
-            SwaggerWrapper.Reset();
-            Program.Start();
+            Restart();
         }
 
         protected static void Run(params string[] lines)
