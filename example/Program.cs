@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using IO.Swagger.Client;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,10 +40,11 @@ namespace Catch.Example
 
         /// <summary>
         /// A tap "Component Method [args]", "set Component field.path value" or "wait seconds"; then a frame.
+        /// A word in double quotes may hold spaces.
         /// </summary>
         public static void Run(string line)
         {
-            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string[] words = Regex.Matches(line, "\"[^\"]*\"|[^ ]+").Select(word => word.Value.Trim('"')).ToArray();
             if (words.Length == 0)
             {
                 return;
@@ -150,7 +152,8 @@ namespace Catch.Example
         }
 
         /// <summary>
-        /// Each active object of the scene by depth, with its text where it has one.
+        /// Each active object of the scene by depth, with its text on one line where it has one and
+        /// what its components show.
         /// </summary>
         public static string Screen()
         {
@@ -165,13 +168,30 @@ namespace Catch.Example
             {
                 GameObject gameObject = transform.gameObject;
                 string text = gameObject.GetComponent<Text>()?.text ?? gameObject.GetComponent<InputField>()?.text;
-                CanvasGroup group = gameObject.GetComponent<CanvasGroup>();
                 screen.Append(' ', depth * 2).Append(gameObject.name)
-                    .Append(string.IsNullOrEmpty(text) ? string.Empty : ": " + text)
-                    .Append(group != null && group.alpha < 1f ? string.Format(" (alpha {0:0.##})", group.alpha) : string.Empty)
+                    .Append(string.IsNullOrEmpty(text) ? string.Empty : ": " + text.Replace("\n", " | "))
+                    .AppendJoin(string.Empty, gameObject.GetComponents<Component>().Select(Shows))
                     .AppendLine();
                 Print(Children(transform).ToList(), depth + 1, screen);
             }
+        }
+
+        /// <summary>
+        /// What a component shows beyond text: a picture's size, a choice, a place, a fade, a video, a camera.
+        /// </summary>
+        static string Shows(Component component)
+        {
+            return component switch
+            {
+                RawImage image when image.texture != null => string.Format(" [{0}x{1}]", image.texture.width, image.texture.height),
+                Dropdown dropdown => string.Format(" (value {0})", dropdown.value),
+                Toggle toggle => toggle.isOn ? " (on)" : " (off)",
+                RectTransform rect when rect.anchoredPosition.x != 0f || rect.anchoredPosition.y != 0f => string.Format(" at ({0:0.##}, {1:0.##})", rect.anchoredPosition.x, rect.anchoredPosition.y),
+                CanvasGroup group when group.alpha < 1f => string.Format(" (alpha {0:0.##})", group.alpha),
+                MediaPlayerCtrl player => player.isPlaying ? (" (playing " + player.url).TrimEnd() + ")" : " (stopped)",
+                Renderer renderer when renderer.material.mainTexture is WebCamTexture camera => string.Format(" (camera {0}, x scale {1:0.##})", camera.deviceName, renderer.transform.localScale.x),
+                _ => string.Empty,
+            };
         }
     }
 }

@@ -42,6 +42,11 @@ namespace Catch.Example
                     ((Component)Field(screen.GetType(), "panelLogin").GetValue(screen)).gameObject.SetActive(false);
                     ((Component)Field(screen.GetType(), "panelRegister").GetValue(screen)).gameObject.SetActive(false);
                 }
+                if (state == UiState.Settings)
+                {
+                    // The knob sits to one side, as the scene has it; off mirrors it.
+                    ((RectTransform)Field(screen.GetType(), "rectKnob").GetValue(screen)).anchoredPosition = new Vector2(20f, 0f);
+                }
                 Set(uiManager, "prefabScreen" + state, prefab);
             }
             GameObject video = Child(main, "VideoStream");

@@ -23,24 +23,17 @@ namespace Catch.Tests
         public void SettingsKeepThePushNotificationSwitchShownByTheKnob()
         {
             SignUp();
-            OpenSettingsWithTheKnobAt20();
+            Run("ScreenNextShow OnClickSettings");
             Assert.True(Active("UiManager", "goBack"));
             Assert.Equal(-20f, Get<RectTransform>("ScreenSettings", "rectKnob").anchoredPosition.x);
             Run("ScreenSettings OnClickPushNotifications");
             Assert.Equal(20f, Get<RectTransform>("ScreenSettings", "rectKnob").anchoredPosition.x);
 
             Restart();
-            OpenSettingsWithTheKnobAt20();
+            Run("ScreenNextShow OnClickSettings");
             Assert.Equal(20f, Get<RectTransform>("ScreenSettings", "rectKnob").anchoredPosition.x);
             Run("UiManager OnClickBack");
             Assert.True(Shows("ScreenNextShow"));
-        }
-
-        static void OpenSettingsWithTheKnobAt20()
-        {
-            var prefab = Engine.Roots.First(root => root.gameObject.name == "Prefabs").GetChild(6).GetComponent<Catch.Ui.ScreenSettings>();
-            ((RectTransform)Catch.Example.Program.At(prefab, "rectKnob")).anchoredPosition = new Vector2(20f, 0f);
-            Run("ScreenNextShow OnClickSettings");
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Catch.Example;
 using Catch.Ui;
 using IO.Swagger;
 using IO.Swagger.Client;
@@ -126,6 +127,25 @@ namespace Catch.Tests
 
             Run("PanelError LogFullscreen " + new string('a', 400), "PanelError LogFullscreen " + new string('b', 200));
             Assert.Equal(new string('a', 298) + "\n" + new string('b', 200) + "\n", PanelError.textFullscreen.text);
+        }
+
+        [Fact]
+        public void TheScreenShowsPicturesChoicesTheKnobVideoAndCameraAndTakesQuotedWords()
+        {
+            SignUp();
+            Run("UiManager OnClickMyProfile");
+            Assert.Contains("imageProfile [64x64]", Program.Screen());
+            Assert.Contains("dropdownSex (value 0)", Program.Screen());
+            Run("UiManager OnClickBack", "ScreenNextShow OnClickSettings", "EZController OnClickPlay", "WebcamPlayer OnClickChangeWebcam",
+                "PanelError LogFullscreen one", "PanelError LogFullscreen two");
+            Assert.Contains("rectKnob at (-20, 0)", Program.Screen());
+            Assert.Contains("EZController (playing)", Program.Screen());
+            Assert.Contains("WebcamPlayer (camera Back camera, x scale 1.78)", Program.Screen());
+            Assert.Contains("textFs: one | two", Program.Screen());
+
+            Run("UiManager ShowQuestion 3 \"Which city hosts the show?\" \"Dead Fish,Mellow,Buck Wild\"");
+            Assert.Equal("Which city hosts the show?", Text("ScreenQuestion", "textQuestion"));
+            Assert.Equal("Dead Fish", Get<UnityEngine.UI.Text[]>("ScreenQuestion", "textAnswers")[0].text);
         }
     }
 }

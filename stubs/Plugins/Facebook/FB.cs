@@ -25,9 +25,10 @@ namespace Facebook.Unity
     public static class FB
     {
         /// <summary>
-        /// The account that the phone signs in with: a setting; null stands for a person who cancels.
+        /// The account that the phone signs in with: a setting, from FACEBOOK_USER_ID by default; null or
+        /// empty stands for a person who cancels.
         /// </summary>
-        public static string StandInUserId = "100000000000001";
+        public static string StandInUserId = Environment.GetEnvironmentVariable("FACEBOOK_USER_ID") ?? "100000000000001";
 
         public static bool IsInitialized { get; private set; }
 
@@ -39,8 +40,8 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            AccessToken.CurrentAccessToken = StandInUserId == null ? null : new AccessToken { UserId = StandInUserId, TokenString = Guid.NewGuid().ToString("N") };
-            callback(new LoginResult { Cancelled = StandInUserId == null });
+            AccessToken.CurrentAccessToken = string.IsNullOrEmpty(StandInUserId) ? null : new AccessToken { UserId = StandInUserId, TokenString = Guid.NewGuid().ToString("N") };
+            callback(new LoginResult { Cancelled = AccessToken.CurrentAccessToken == null });
         }
 
         class LoginResult : ILoginResult

@@ -70,15 +70,16 @@ namespace Google
     public class GoogleSignInImpl : ISignInImpl
     {
         /// <summary>
-        /// The phone's Google account: a setting; null stands for a person who cancels.
+        /// The phone's Google account: a setting, from GOOGLE_USER_ID by default; null or empty stands for
+        /// a person who cancels.
         /// </summary>
-        public static string StandInUserId = "100000000000002";
+        public static string StandInUserId = Environment.GetEnvironmentVariable("GOOGLE_USER_ID") ?? "100000000000002";
 
         private GoogleSignInUser signedIn;
 
         public Future<GoogleSignInUser> SignIn()
         {
-            signedIn = StandInUserId == null ? null : new GoogleSignInUser { UserId = StandInUserId, IdToken = Guid.NewGuid().ToString("N") };
+            signedIn = string.IsNullOrEmpty(StandInUserId) ? null : new GoogleSignInUser { UserId = StandInUserId, IdToken = Guid.NewGuid().ToString("N") };
             return SignInSilently();
         }
 
