@@ -134,14 +134,16 @@ namespace Catch.Tests
         {
             SignUp();
             Run("UiManager OnClickMyProfile");
-            Assert.Contains("imageProfile [64x64]", Program.Screen());
-            Assert.Contains("dropdownSex (value 0)", Program.Screen());
+            string screen = Program.Screen();
+            Assert.Contains("imageProfile [64x64]", screen);
+            Assert.Contains("dropdownSex (value 0)", screen);
             Run("UiManager OnClickBack", "ScreenNextShow OnClickSettings", "EZController OnClickPlay", "WebcamPlayer OnClickChangeWebcam",
                 "PanelError LogFullscreen one", "PanelError LogFullscreen two");
-            Assert.Contains("rectKnob at (-20, 0)", Program.Screen());
-            Assert.Contains("EZController (playing)", Program.Screen());
-            Assert.Contains("WebcamPlayer (camera Back camera, x scale 1.78)", Program.Screen());
-            Assert.Contains("textFs: one | two", Program.Screen());
+            screen = Program.Screen();
+            Assert.Contains("rectKnob at (-20, 0)", screen);
+            Assert.Contains("EZController (playing)", screen);
+            Assert.Contains("WebcamPlayer (camera Back camera, x scale 1.78)", screen);
+            Assert.Contains("textFs: one | two", screen);
 
             Run("UiManager ShowQuestion 3 \"Which city hosts the show?\" \"Dead Fish,Mellow,Buck Wild\"");
             Assert.Equal("Which city hosts the show?", Text("ScreenQuestion", "textQuestion"));
