@@ -40,6 +40,15 @@ public class WebcamPlayer : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        // Releases the camera device.
+        if (webcamTexture != null)
+        {
+            webcamTexture.Stop();
+        }
+    }
+
     void Init()
     {
         webcamTexture = new WebCamTexture();

@@ -1,4 +1,6 @@
 using System.IO;
+using Catch.Example;
+using Catch.Ui;
 using IO.Swagger;
 using UnityEngine.UI;
 using Xunit;
@@ -28,6 +30,22 @@ namespace Catch.Tests
             Assert.True(Get<Dropdown>("ScreenProfile", "dropdownSex").interactable);
             Run("UiManager OnClickBack");
             Assert.True(Shows("ScreenSettings"));
+
+            // One screen shown for others and then for me keeps me, with my video and one-liner.
+            Run("UiManager OpenScreen Profile False");
+            var screen = (ScreenProfile)Program.Find("ScreenProfile");
+            var me = new User() { userName = "Name Surname" };
+            screen.Setup(false, false, new User() { userName = "No Video" });
+            screen.Setup(true, false, me);
+            Assert.True(Active("ScreenProfile", "rectVideo"));
+            screen.Setup(false, false, new User() { userName = "No One-Liner", linkVideo = "clip.mp4" });
+            screen.Setup(false, false, new User() { userName = "No Video" });
+            Assert.True(Active("ScreenProfile", "rectOneLiner"));
+            screen.Setup(false, false, new User() { userName = "No One-Liner", linkVideo = "clip.mp4" });
+            screen.Setup(true, false, me);
+            Assert.True(Active("ScreenProfile", "rectOneLiner"));
+            Run("ScreenProfile OnClickEditSave");
+            Assert.Equal("Name Surname", Text("ScreenProfile", "textName"));
         }
 
         [Fact]

@@ -39,7 +39,9 @@ namespace Catch.Tests
             Assert.True(Active("ScreenSignIn", "panelMain"));
             Assert.False(Active("ScreenSignIn", "panelRegister"));
             Assert.False(Active("ScreenSignIn", "buttonBack"));
-            Run("ScreenSignIn OnClickLoginEmail", "wait 0.2", "ScreenSignIn OnClickBack", "wait 0.2");
+            Run("ScreenSignIn OnClickLoginEmail", "wait 0.2");
+            Assert.False(Active("ScreenSignIn", "panelMain"));
+            Run("ScreenSignIn OnClickBack", "wait 0.2");
             Assert.False(Active("ScreenSignIn", "panelLogin"));
         }
 
@@ -112,6 +114,11 @@ namespace Catch.Tests
             Assert.True(Shows("ScreenWelcomeVideo"));
             Run("UiManager ShowNextShow");
             Assert.Single(states);
+
+            // A screen that holds the video hands it back when Back closes it.
+            Get<GameObject>("UiManager", "prefabScreenSettings").GetComponent<UiScreen>().isVideoStreamEnabled = true;
+            Run("ScreenNextShow OnClickSettings", "UiManager OnClickBack", "UiManager ShowVideoFullscreen");
+            Assert.True(Active("UiManager", "goVideoStream"));
         }
 
         [Fact]

@@ -63,6 +63,11 @@ namespace Catch.Ui
 					timer = timer % 1.0f;
 
 					TimeSpan timeDiff = timeNextShow - DateTime.Now;
+					// Once the start has passed the countdown rests at zero.
+					if (timeDiff < TimeSpan.Zero)
+					{
+						timeDiff = TimeSpan.Zero;
+					}
 
 					// Days appear only when at least a full day remains, e.g. 01:02:03:04;
 					// otherwise 02:03:04.

@@ -97,12 +97,7 @@ namespace Catch.Ui
 
 		public void Setup(bool isMe, bool isEditing, User user)
 		{
-			// Only the first user passed is kept; later calls reuse the stored user, even for the
-			// fields filled in below.
-			if (this.user == null)
-			{
-				this.user = user;
-			}
+			this.user = user;
 
 			this.isMe = isMe;
 			this.isEditing = isEditing;
@@ -159,6 +154,8 @@ namespace Catch.Ui
 			{
 				textIntroduce.gameObject.SetActive(true);
 
+				rectVideo.gameObject.SetActive(true);
+				rectOneLiner.gameObject.SetActive(true);
 				rectVideo.anchoredPosition = ancposVideo;
 				rectOneLiner.anchoredPosition = ancposOneLiner;
 
@@ -186,6 +183,7 @@ namespace Catch.Ui
 				if (string.IsNullOrEmpty(user.linkVideo))
 				{
 					rectVideo.gameObject.SetActive(false);
+					rectOneLiner.gameObject.SetActive(true);
 					// Without a video the one-liner moves up into the video slot, shifted by the
 					// intro text's height.
 					rectOneLiner.anchoredPosition = new Vector2(ancposVideo.x, ancposVideo.y - textIntroduce.rectTransform.sizeDelta.y);
@@ -227,7 +225,9 @@ namespace Catch.Ui
 			if (isMe && SwaggerWrapper.GetLocations() == null)
 			{
 				SwaggerWrapper.Locations();
-				// OnLocations unsubscribes itself, so repeated Setups do not pile up handlers.
+				// Removing before adding keeps one subscription over repeated Setups; OnLocations
+				// unsubscribes itself.
+				SwaggerWrapper.OnLocations -= OnLocations;
 				SwaggerWrapper.OnLocations += OnLocations;
 			}
 		}

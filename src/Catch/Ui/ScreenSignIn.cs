@@ -132,9 +132,7 @@ namespace Catch.Ui
 
         public void OnClickLoginEmail()
         {
-            // The panel fading out is the register panel even when login is opened from main. In
-            // that case main is not faded out by this transition.
-            AppearDisappear(panelLogin, panelRegister);
+            AppearDisappear(panelLogin, panelMain);
         }
 
         public void OnClickRegisterEmail()

@@ -254,6 +254,15 @@ namespace Catch.Ui
                         transformBack.anchoredPosition = this.ancposButtonBack;
                     }
 
+                    // video
+                    if (pair.screen.parentVideo != null) // from parent -> original
+                    {
+                        transformVideoStream.SetParent(this.parentVideo);
+                        transformVideoStream.SetSiblingIndex(this.siblingIndexVideo);
+                        transformVideoStream.anchoredPosition = new Vector2(0, 0);
+                        transformVideoStream.localScale = new Vector3(1f, 1f, 1f);
+                    }
+
                     // inst
                     Destroy(pair.screen.gameObject);
                     // The pair is a class, so Remove matches this exact entry by reference.

@@ -99,14 +99,15 @@ namespace IO.Swagger
 			bool isSuccessful = false;
 			try
 			{
-				// The cached user is overwritten before validation, so a failed login can leave
-				// null or an id-less user cached.
-				user = apiInstance.Login(LanguageKey, Platform, Version, body);
+				User loggedUser = apiInstance.Login(LanguageKey, Platform, Version, body);
 
-				if (user == null || string.IsNullOrEmpty(user.Id))
+				if (loggedUser == null || string.IsNullOrEmpty(loggedUser.Id))
 				{
 					throw new Exception("Server returned empty user with params: " + body.ToJson());
 				}
+
+				// The cache changes only after the response passes validation.
+				user = loggedUser;
 
 				// Persists the token so a later Init can pass it back as xUserToken.
 				PlayerPrefs.SetString("PLAYER_PREFS_USER_TOKEN", user.Token);
@@ -130,12 +131,14 @@ namespace IO.Swagger
 			bool isSuccessful = false;
 			try
 			{
-				user = apiInstance.Register(LanguageKey, Platform, Version, body);
+				User registeredUser = apiInstance.Register(LanguageKey, Platform, Version, body);
 
-				if (user == null || string.IsNullOrEmpty(user.Id))
+				if (registeredUser == null || string.IsNullOrEmpty(registeredUser.Id))
 				{
 					throw new Exception("Server returned empty user with params: " + body.ToJson());
 				}
+
+				user = registeredUser;
 
 				PlayerPrefs.SetString("PLAYER_PREFS_USER_TOKEN", user.Token);
 
