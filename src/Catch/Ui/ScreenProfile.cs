@@ -87,6 +87,11 @@ namespace Catch.Ui
 			ancposUploadVideo = rectUploadVideo.anchoredPosition;
 		}
 
+		private void OnDestroy()
+		{
+			SwaggerWrapper.OnLocations -= OnLocations;
+		}
+
 		public override void Init()
 		{
 			if (SwaggerWrapper.GetLocations() == null)
