@@ -251,11 +251,10 @@ namespace Catch.Ui
         {
             for (int i = 0, c = textAnswers.Length; i < c; i++)
             {
-                Text target = textNumVotes[i];
                 var numVotesAnim = Mathf.RoundToInt(animRatio * numVotes[i]);
                 string numVotesText = numVotesAnim.ToString();
                 textNumVotesMasked[i].text = numVotesText;
-                target.text = numVotesText;
+                textNumVotes[i].text = numVotesText;
                 // Guards against division by zero when nobody voted.
                 float fillAmount = totalNumVotes > 0 ? animRatio * numVotes[i] / totalNumVotes : 0f;
                 imageAnswerFills[i].fillAmount = fillAmount;
@@ -269,18 +268,16 @@ namespace Catch.Ui
                     if (selectedAnswer == correctAnswer)
                     {
                         numPoints = Mathf.RoundToInt(animRatio * bet);
-                        Text plusPoints = textPlusPoints[i];
                         string plusPointsText = string.Format("+{0}", numPoints);
                         textPlusPointsMasked[i].text = plusPointsText;
-                        plusPoints.text = plusPointsText;
+                        textPlusPoints[i].text = plusPointsText;
                     }
                     else
                     {
                         numPoints = Mathf.RoundToInt(animRatio * bet);
-                        Text plusPoints = textPlusPoints[i];
                         string plusPointsText = string.Format("-{0}", numPoints);
                         textPlusPointsMasked[i].text = plusPointsText;
-                        plusPoints.text = plusPointsText;
+                        textPlusPoints[i].text = plusPointsText;
                     }
                     imageAnswerSideLefts[i].color = colorAnswer0;
                     // The right edge of the bar is tinted from colorAnswer0 toward colorAnswer1 in
